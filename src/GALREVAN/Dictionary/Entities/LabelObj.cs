@@ -1,0 +1,7 @@
+namespace GALREVAN.Dictionary.Entities
+{
+    public class LabelObj
+    {
+        public string Label { get; set; }
+    }
+}
