@@ -116,6 +116,7 @@ namespace GALREVAN.Dictionary.Apis.Tests
         {
             await SeedThree();
             Assert.Equal(new[] { "q2", "q1", "q3" }, Questions(await Get("/v1/faqs?sort=isPublished,-order")));
+            Assert.Equal("Unknown sort property: nope", (string)(await Get("/v1/faqs?sort=nope"))["message"]);
             var page = await Get("/v1/faqs?size=2&page=2");
             Assert.Equal(new[] { "q1" }, Questions(page));
             Assert.Equal(3, (int)page["data"]["totalElements"]);

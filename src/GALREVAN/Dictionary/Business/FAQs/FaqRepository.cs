@@ -101,7 +101,7 @@ namespace GALREVAN.Dictionary.Business.FAQs
             IOrderedEnumerable<QuestionAnswer> sorted = null;
             foreach (var name in (string.IsNullOrWhiteSpace(sort) ? "Order" : sort).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
             {
-                Func<QuestionAnswer, object> key = typeof(QuestionAnswer).GetProperty(name.TrimStart('-'), BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance).GetValue;
+                Func<QuestionAnswer, object> key = (typeof(QuestionAnswer).GetProperty(name.TrimStart('-'), BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance) ?? throw new ArgumentException("Unknown sort property: " + name)).GetValue;
                 var descending = name.StartsWith('-');
                 sorted = sorted == null
                     ? (descending ? faqs.OrderByDescending(key) : faqs.OrderBy(key))
