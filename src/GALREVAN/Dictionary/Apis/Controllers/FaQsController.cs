@@ -14,7 +14,6 @@ using GALREVAN.Framework.Common;
 using GALREVAN.Framework.ApiUtils.Utils;
 using AutoMapper;
 using GALREVAN.Dictionary.Entities;
-using FaqQueryModel = GALREVAN.Dictionary.Models.FAQs.FaqQueryModel;
 
 namespace GALREVAN.Dictionary.Apis.Controllers
 {
@@ -148,7 +147,7 @@ namespace GALREVAN.Dictionary.Apis.Controllers
                 var appId = applicationId ?? user.ApplicationId;
 
                 var entity = await _faqRepository.FindAsync(appId, type, id);
-                if (entity == null) throw new System.ArgumentException("QuestionAnswerNotFound");
+                if (entity == null) throw new ArgumentException("QuestionAnswerNotFound");
 
                 var mapper = AutoMapperUtils.GetMapper<QuestionAnswerUpdateResquestModel, QuestionAnswer>();
                 entity = mapper.Map(model, entity);
@@ -182,7 +181,7 @@ namespace GALREVAN.Dictionary.Apis.Controllers
                 var appId = applicationId ?? user.ApplicationId;
 
                 var entity = await _faqRepository.FindAsync(appId, type, id);
-                if (entity == null) throw new System.ArgumentException("QuestionAnswerNotFound");
+                if (entity == null) throw new ArgumentException("QuestionAnswerNotFound");
 
                 if (!string.IsNullOrWhiteSpace(model.LanguageCode))
                 {
